@@ -1,0 +1,9 @@
+namespace LANNOLOR.Chart.ProfilePlot.Interface
+{
+    /// <summary>
+    /// A series drawn in the profile plot.
+    /// </summary>
+    public interface IPlotSeries
+    {
+    }
+}

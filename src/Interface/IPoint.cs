@@ -1,0 +1,9 @@
+namespace LANNOLOR.Chart.ProfilePlot.Interface
+{
+    /// <summary>
+    /// A plot coordinate.
+    /// </summary>
+    public interface IPoint
+    {
+    }
+}
