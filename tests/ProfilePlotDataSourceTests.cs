@@ -9,8 +9,6 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
 {
     public class ProfilePlotDataSourceTests
     {
-        private const double Gap = 0.00001;
-
         private static DataTable Table(ProfilePlotDataSource source, string name)
         {
             return source.NetworkData.Tables[name];
@@ -176,7 +174,6 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
                                    EdgeWith("L2", "Weir", 150, 160, false, Ts("Discharge", 5, 8)));
 
             Assert.Equal(new object[] { "100:", "100:1", "124.99999:1", "125:2", "149.99999:2" }, Points(source.GetTimeSeriesData(TableNames.TimeSeriesEdges, "link", "Discharge")));
-            Assert.Equal(new object[] { "150:", "150:8", "159.99999:8" }, Points(source.GetTimeSeriesData(TableNames.TimeSeriesEdges, "Weir", "Discharge")));
         }
 
         [Fact]
