@@ -437,6 +437,7 @@ namespace LANNOLOR.Chart.ProfilePlot
     {
       PFSFile pfs = new PFSFile(fileName);
       PFSSection target = pfs.GetTarget("ProfilePlot");
+      if (target == null) return;
 
       foreach (ISeriesAppearance profilePlotSeriesAppearance in profilePlotAppearance.SeriesAppearances.Where(s => s.AllowContainAnnotations))
       {

@@ -156,7 +156,7 @@ namespace LANNOLOR.Chart.ProfilePlot
                 foreach (DataRow row in NetworkData.Tables["BaseEdges"].Rows)
                 {
                     ret = Math.Max(ret, row.Field<double>("Position"));
-                    ret = Math.Max(ret, row.Field<double>("PositionEnd"));
+                    ret = Math.Max(ret, row.Field<double?>("PositionEnd") ?? ret);
                 }
                 return ret;
             }
@@ -311,7 +311,7 @@ namespace LANNOLOR.Chart.ProfilePlot
                             // The comparison against double.Epsilon amounts to an exact match. A
                             // node series counts as a duplicate only for the same source, id, type
                             // and identical offset.
-                            var count = table.Select(filter).Count(r => Math.Abs((double) r["PositionEnd"] - item.PositionEnd) < double.Epsilon);
+                            var count = table.Select(filter).Count(r => Math.Abs(((ISerializableTsItem) r["Data"]).PositionEnd - item.PositionEnd) < double.Epsilon);
                             if (count > 0)
                             {
                                 continue;
@@ -468,7 +468,7 @@ namespace LANNOLOR.Chart.ProfilePlot
                 var downstreamNode = new Node { Id = nextNode.Id, Position = nextNode.Position - (nextNode.Diameter ?? 0) / 2, BottomLevel = nextEdge.BottomLevel, GroundLevel = nextNode.GroundLevel };
                 AddNode3(downstreamNode, nextEdge);
 
-                var downstreamNode2 = new Node { Id = node.Id, Position = node.Position + (node.Diameter ?? 0) / 2, BottomLevel = node.BottomLevel, GroundLevel = node.GroundLevel };
+                var downstreamNode2 = new Node { Id = node.Id, Position = node.Position + (node.Diameter ?? 0) / 2, BottomLevel = nextEdge.BottomLevel, GroundLevel = node.GroundLevel };
                 AddNode3(downstreamNode2, nextEdge);
             }
 
@@ -795,7 +795,7 @@ namespace LANNOLOR.Chart.ProfilePlot
                         var edgeFilter = string.Format("[ID] = '{0}'", EscapeFilterValue(id));
                         swapped = Convert.ToBoolean(NetworkData.Tables["BaseEdges"].Select(edgeFilter)[0]["Swapped"]);
                         edgeStart = Convert.ToDouble(NetworkData.Tables["BaseEdges"].Select(edgeFilter)[0]["Position"]);
-                        edgeEnd = Convert.ToDouble(NetworkData.Tables["BaseEdges"].Select(edgeFilter)[0]["PositionEnd"]);
+                        edgeEnd = NetworkData.Tables["BaseEdges"].Select(edgeFilter)[0]["PositionEnd"] as double? ?? double.NaN;
                         length = Convert.ToDouble(NetworkData.Tables["BaseEdges"].Select(edgeFilter)[0]["Length"]);
                         lastId = id;
                         // The count uses an exact, case-sensitive match on itemType, while the

@@ -66,8 +66,8 @@ namespace LANNOLOR.Chart.ProfilePlot
         public void WriteXml(XmlWriter writer)
         {
             // Writes ListDouble as the content of the element the serializer has already opened;
-            // no child elements are added.
-            writer.WriteValue(ListDouble);
+            // no child elements are added. A null ListDouble leaves the element empty.
+            if (ListDouble != null) writer.WriteValue(ListDouble);
         }
         #endregion
     }

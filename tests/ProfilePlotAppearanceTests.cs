@@ -154,6 +154,9 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
             Assert.Equal("Node:N1:Inlet, north:0:False:12.25:30:60:10 Edge:L1:Pipe:42.5:True:0.1:0:45:25", Labels(read));
             Assert.Equal("kept", read.ChartTitle.Text);
             Assert.DoesNotContain("General", File.ReadAllText(file));
+            File.WriteAllText(file, "[Other]\nEndSect  // Other\n");
+            read.ReadLabelsFromFile(file);
+            Assert.Equal("Node:N1:Inlet, north:0:False:12.25:30:60:10 Edge:L1:Pipe:42.5:True:0.1:0:45:25", Labels(read));
             File.Delete(file);
         }
 

@@ -109,7 +109,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
 
             Func<ProfilePlotDataSource, string> rows = s => string.Join(" ", Table(s, "BaseNodes3").Rows.Cast<DataRow>().Select(r => r["ID"] + "@" + r["Position"] + "=" + r["BottomLevel"]));
             Assert.Equal("A@0=10 A@1=10 B@99=9.2 A@1=9.2 B@99=9.8 A@1=9.8 B@99=9 B@100=9", rows(plain));
-            Assert.Equal("A@-1=10 A@1=10 B@99=9.5 A@1=10 B@99=9.8 A@1=9.8", rows(swapped));
+            Assert.Equal("A@-1=10 A@1=10 B@99=9.5 A@1=9.5 B@99=9.8 A@1=9.8", rows(swapped));
             Assert.Equal("A@-1=10 A@1=10 B@99=9 A@1=10", rows(bare));
             Assert.Equal(14.0, Table(plain, "BaseNodes3").Rows[0]["CriticalLevel"]);
         }
@@ -130,6 +130,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
             var rows = Table(source, TableNames.BaseEdges).Rows;
             Assert.Equal(new object[] { "L1", "Link", 0.0, 120.0, 3.0, 1.5, null }, Values(rows[0], "ID", "Type", "Position", "PositionEnd", "PositionZ", "Height", "Width"));
             Assert.True(rows[1].IsNull("PositionEnd"));
+            Assert.Equal(130.0, source.MaxX);
         }
 
         [Fact]
@@ -201,9 +202,10 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
         {
             var source = WithEdges(EdgeWith("L1", "Link", 100, 150, false, Ts("WaterLevel", 10, 1)),
                                    EdgeWith("S1", "Link", 200, 250, true, Ts("WaterLevel", 10, 2)),
-                                   EdgeWith("P1", "Pump", 250, 260, false, Ts("WaterLevel", 0, 3)));
+                                   EdgeWith("P1", "Pump", 250, 260, false, Ts("WaterLevel", 0, 3)),
+                                   EdgeWith("Q1", "Link", 300, double.NaN, false, Ts("WaterLevel", 5, 4)));
 
-            Assert.Equal(new object[] { "240:2", "110:1" }, Points(source.GetTimeSeriesData(TableNames.TimeSeriesEdges, "Link", "WaterLevel")));
+            Assert.Equal(new object[] { "240:2", "110:1", "305:4" }, Points(source.GetTimeSeriesData(TableNames.TimeSeriesEdges, "Link", "WaterLevel")));
         }
 
         [Fact]

@@ -20,6 +20,8 @@ Discharge;Discharge;m^3/s;Link;L1;12.5 = 0.10, 0.20, 0.15
 Discharge;Discharge;m^3/s;Link;L1;37.5 = 0.12, , 0.16
 WaterLevel;Water Level;m;Link;L1;25 = 10.3, 10.4, 10.5
 Discharge;Discharge;m^3/s;Weir;Weir:W1;0 = 0.01, 0.02, 0.03
+Discharge;Discharge;m^3/s;Link;L10;5 = 9, 9, 9
+Discharge;Discharge;m^3/s;Weir;Weir:W10;5 = 7, 7, 7
 ";
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -88,6 +90,7 @@ Discharge;Discharge;m^3/s;Weir;Weir:W1;0 = 0.01, 0.02, 0.03
 
             Assert.False(Res1DServiceHelper.ReadTimeSeriesData(source, file, NetElementType.Node));
             Assert.Equal(0, source.NetworkData.Tables[TableNames.TimeSeriesNodes].Rows.Count);
+            source.AddEdge(new Edge { Id = "L9", Type = "Link", PositionStart = 60, PositionEnd = double.NaN });
             Assert.True(Res1DServiceHelper.ReadTimeSeriesData(source, file, NetElementType.Link));
             Assert.NotEmpty(source.GetTimeSeriesData(TableNames.TimeSeriesEdges, "Link", "Discharge"));
         }

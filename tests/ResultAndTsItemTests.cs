@@ -41,6 +41,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Tests
             Assert.Equal("1.5 2.25", read.ListDouble);
             Assert.Null(read.Type);
             Assert.Equal(0, read.PositionEnd);
+            serializer.Serialize(new StringWriter(), new SerializableTsItem());
         }
     }
 }

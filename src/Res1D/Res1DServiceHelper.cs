@@ -127,7 +127,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                 {
                     Id = edgeId,
                     PositionStart = Convert.ToDouble(edge["Position"]),
-                    PositionEnd = Convert.ToDouble(edge["PositionEnd"]),
+                    PositionEnd = edge["PositionEnd"] as double? ?? double.NaN,
                     Swapped = Convert.ToBoolean(edge["Swapped"]),
                     Type = Convert.ToString(edge["Type"]),
                 };
@@ -148,10 +148,11 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                                 {
                                     // Matching is by prefix, because a reach has one series per
                                     // computation point and the point's chainage is the final
-                                    // segment of the id.
+                                    // segment of the id. The prefix ends with ';', so a reach
+                                    // whose id only starts with this one does not match.
                                     var timeSeriesIds =
                                         listTs.Where(n => n.StartsWith(
-                                            $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{e2.Type};{e2.Id}"));
+                                            $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{e2.Type};{e2.Id};"));
                                     foreach (var serieId in timeSeriesIds)
                                     {
                                         var values = tsRepository.GetValues(serieId).First();
@@ -176,7 +177,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         {
                             var timeSeriesIds =
                                 listTs.Where(n => n.StartsWith(
-                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{e2.Type};{e2.Id}"));
+                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{e2.Type};{e2.Id};"));
                             foreach (var serieId in timeSeriesIds)
                             {
                                 var values = tsRepository.GetValues(serieId).First();
@@ -226,7 +227,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                                 {
                                     var timeSeriesIds =
                                         listTs.Where(n => n.StartsWith(
-                                            $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{e2.Type};{edgeIdTmp}"));
+                                            $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{e2.Type};{edgeIdTmp};"));
 
                                     foreach (var serieId in timeSeriesIds)
                                     {
@@ -248,7 +249,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         {
                             var timeSeriesIds =
                                 listTs.Where(n => n.StartsWith(
-                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{e2.Type};{edgeIdTmp}"));
+                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{e2.Type};{edgeIdTmp};"));
 
                             foreach (var serieId in timeSeriesIds)
                             {
