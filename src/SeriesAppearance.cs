@@ -21,9 +21,6 @@ namespace LANNOLOR.Chart.ProfilePlot
             TocGroupName = string.Empty;
             GroupName = string.Empty;
             Source = string.Empty;
-            // GroupName is set twice; both assignments give the same empty value, so removing one
-            // changes nothing.
-            GroupName = string.Empty;
             ItemType = ItemType.Unknown;
             Size = 5;
             Width = 1;
@@ -75,9 +72,7 @@ namespace LANNOLOR.Chart.ProfilePlot
             // through either appearance affects both.
             Annotations = appearance.Annotations;
             DrawingIndex = appearance.DrawingIndex;
-            // The cast to IStyleAppearance throws InvalidCastException when the source does not
-            // implement that interface.
-            MapSuiteSymbology = ((IStyleAppearance)appearance).MapSuiteSymbology;
+            MapSuiteSymbology = appearance.MapSuiteSymbology;
             PointStyle = appearance.PointStyle;
             MarkerSize = appearance.MarkerSize;
             MarkerColor = appearance.MarkerColor;
