@@ -287,16 +287,12 @@ namespace LANNOLOR.Chart.ProfilePlot
                     return;
             }
 
-            Dictionary<string, ISerializableTsItem>.ValueCollection dict;
-
             // This loops once per series, not once per distinct type. A type with several series
             // is therefore visited several times, and the duplicate checks below stop its rows
             // from being added again.
-            foreach (var type2 in networkItem.TsDictionary.Values.Select(item => item.Type))
+            foreach (var seriesType in networkItem.TsDictionary.Values.Select(item => item.Type))
             {
-                var types = type2;
-                dict = networkItem.TsDictionary.Values;
-                var items = dict.Where(i => i.Type == types).ToList();
+                var items = networkItem.TsDictionary.Values.Where(i => i.Type == seriesType).ToList();
                 // Series of one type are added in order of their offset along the item.
                 items = items.OrderBy(i => i.PositionEnd).ToList();
 
