@@ -60,7 +60,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         return false;
                     continue;
                 }
-                var n1 = new Node
+                var newNode = new Node
                 {
                     Id = nodeId,
                     Position = Convert.ToDouble(node["Position"])
@@ -69,32 +69,32 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                 var attributes = gisNode.AttributeValues;
                 if (attributes.ContainsKey("Quantities"))
                 {
-                    var tasks = attributes["Quantities"] as IQuantity[];
-                    if (tasks != null)
-                        foreach (var task in tasks)
+                    var quantities = attributes["Quantities"] as IQuantity[];
+                    if (quantities != null)
+                        foreach (var quantity in quantities)
                         {
                             // The node series id takes the form quantity;item;unit;Node;node id.
                             // First() throws if nothing matches, whereas derived quantities below
                             // are allowed to be missing.
                             var values = tsRepository.GetValues(
-                                $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{"Node"};{n1.Id}").First();
+                                $"{quantity.Id};{quantity.EumQuantity.Item.ToStandardString()};{quantity.EumQuantity.Unit.ToStandardString()};Node;{newNode.Id}").First();
                             var tsItem = new SerializableTsItem
                             {
-                                Type = task.Id,
+                                Type = quantity.Id,
                                 ListDateTime = values.DateTimes,
                                 ListDouble = values.Values
                             };
 
                             // A new GUID key per series keeps series with the same quantity type
                             // from overwriting each other.
-                            n1.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
+                            newNode.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
                         }
                 }
 
                 foreach (var derivedQuantity in tsRepository.DerivedQuantities)
                 {
                     var values = tsRepository.GetValues(
-                        $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{"Node"};{n1.Id}");
+                        $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};Node;{newNode.Id}");
                     // A derived quantity may not exist for this node, so empty results are
                     // skipped.
                     if (!values.Any())
@@ -106,10 +106,10 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         ListDateTime = timeSeriesData.DateTimes,
                         ListDouble = timeSeriesData.Values
                     };
-                    n1.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
+                    newNode.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
                 }
 
-                listNodes.Add(n1);
+                listNodes.Add(newNode);
             }
 
             var edges = networkProvider.NetworkData.Tables["BaseEdges"];
@@ -123,7 +123,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                 // Repeated edge rows are skipped.
                 if (listEdges.Any(e => e.Id == edgeId))
                     continue;
-                var e2 = new Edge
+                var newEdge = new Edge
                 {
                     Id = edgeId,
                     PositionStart = Convert.ToDouble(edge["Position"]),
@@ -142,9 +142,9 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         var attributes = link.AttributeValues;
                         if (attributes.ContainsKey("Quantities"))
                         {
-                            var tasks = attributes["Quantities"] as IQuantity[];
-                            if (tasks != null)
-                                foreach (var task in tasks)
+                            var quantities = attributes["Quantities"] as IQuantity[];
+                            if (quantities != null)
+                                foreach (var quantity in quantities)
                                 {
                                     // Matching is by prefix, because a reach has one series per
                                     // computation point and the point's chainage is the final
@@ -152,22 +152,22 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                                     // whose id only starts with this one does not match.
                                     var timeSeriesIds =
                                         listTs.Where(n => n.StartsWith(
-                                            $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{e2.Type};{e2.Id};"));
-                                    foreach (var serieId in timeSeriesIds)
+                                            $"{quantity.Id};{quantity.EumQuantity.Item.ToStandardString()};{quantity.EumQuantity.Unit.ToStandardString()};{newEdge.Type};{newEdge.Id};"));
+                                    foreach (var seriesId in timeSeriesIds)
                                     {
-                                        var values = tsRepository.GetValues(serieId).First();
+                                        var values = tsRepository.GetValues(seriesId).First();
                                         // The chainage is taken from the last ';' segment of the
                                         // id and stored as PositionEnd.
-                                        var position = GetPosition(serieId);
+                                        var position = GetPosition(seriesId);
                                         var tsItem = new SerializableTsItem
                                         {
                                             PositionEnd = position,
-                                            Type = task.Id,
+                                            Type = quantity.Id,
                                             ListDateTime = values.DateTimes,
                                             ListDouble = values.Values
                                         };
 
-                                        e2.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
+                                        newEdge.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
                                     }
                                 }
                         }
@@ -177,11 +177,11 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         {
                             var timeSeriesIds =
                                 listTs.Where(n => n.StartsWith(
-                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{e2.Type};{e2.Id};"));
-                            foreach (var serieId in timeSeriesIds)
+                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{newEdge.Type};{newEdge.Id};"));
+                            foreach (var seriesId in timeSeriesIds)
                             {
-                                var values = tsRepository.GetValues(serieId).First();
-                                var position = GetPosition(serieId);
+                                var values = tsRepository.GetValues(seriesId).First();
+                                var position = GetPosition(seriesId);
                                 var tsItem = new SerializableTsItem
                                 {
                                     PositionEnd = position,
@@ -190,7 +190,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                                     ListDouble = values.Values
                                 };
 
-                                e2.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
+                                newEdge.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
                             }
                         }
                     }
@@ -201,47 +201,47 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                     netType == NetElementType.Bridge ||
                     netType == NetElementType.Culvert)
                 {
-                    foreach (var str in gisRepository.Get("Structure").First().Features)
+                    foreach (var structure in gisRepository.Get("Structure").First().Features)
                     {
-                        var edgeIdTmp = string.Empty;
+                        var structureName = string.Empty;
                         // Structure names are built as Type:Id for .res1d files and as Id_Type for
                         // .prf files. For any other extension the name stays empty, so no
                         // structure matches.
                         if (ext == ".res1d")
                         {
-                            edgeIdTmp = $"{edge["Type"]}:{edge["Id"]}";
+                            structureName = $"{edge["Type"]}:{edge["Id"]}";
                         }
                         else if (ext == ".prf")
                         {
-                            edgeIdTmp = $"{edge["Id"]}_{edge["Type"]}";
+                            structureName = $"{edge["Id"]}_{edge["Type"]}";
                         }
-                        if (string.CompareOrdinal(str.AttributeValues["Name"].ToString(), edgeIdTmp) !=
+                        if (string.CompareOrdinal(structure.AttributeValues["Name"].ToString(), structureName) !=
                             0)
                             continue;
-                        var attributes = str.AttributeValues;
+                        var attributes = structure.AttributeValues;
                         if (attributes.ContainsKey("Quantities"))
                         {
-                            var tasks = attributes["Quantities"] as IQuantity[];
-                            if (tasks != null)
-                                foreach (var task in tasks)
+                            var quantities = attributes["Quantities"] as IQuantity[];
+                            if (quantities != null)
+                                foreach (var quantity in quantities)
                                 {
                                     var timeSeriesIds =
                                         listTs.Where(n => n.StartsWith(
-                                            $"{task.Id};{task.EumQuantity.Item.ToStandardString()};{task.EumQuantity.Unit.ToStandardString()};{e2.Type};{edgeIdTmp};"));
+                                            $"{quantity.Id};{quantity.EumQuantity.Item.ToStandardString()};{quantity.EumQuantity.Unit.ToStandardString()};{newEdge.Type};{structureName};"));
 
-                                    foreach (var serieId in timeSeriesIds)
+                                    foreach (var seriesId in timeSeriesIds)
                                     {
-                                        var values = tsRepository.GetValues(serieId).First();
-                                        var position = GetPosition(serieId);
+                                        var values = tsRepository.GetValues(seriesId).First();
+                                        var position = GetPosition(seriesId);
                                         var tsItem = new SerializableTsItem
                                         {
                                             PositionEnd = position,
-                                            Type = task.Id,
+                                            Type = quantity.Id,
                                             ListDateTime = values.DateTimes,
                                             ListDouble = values.Values
                                         };
 
-                                        e2.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
+                                        newEdge.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
                                     }
                                 }
                         }
@@ -249,12 +249,12 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                         {
                             var timeSeriesIds =
                                 listTs.Where(n => n.StartsWith(
-                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{e2.Type};{edgeIdTmp};"));
+                                    $"{derivedQuantity.Id};{derivedQuantity.EumQuantity.Item.ToStandardString()};{derivedQuantity.EumQuantity.Unit.ToStandardString()};{newEdge.Type};{structureName};"));
 
-                            foreach (var serieId in timeSeriesIds)
+                            foreach (var seriesId in timeSeriesIds)
                             {
-                                var values = tsRepository.GetValues(serieId).First();
-                                var position = GetPosition(serieId);
+                                var values = tsRepository.GetValues(seriesId).First();
+                                var position = GetPosition(seriesId);
                                 var tsItem = new SerializableTsItem
                                 {
                                     PositionEnd = position,
@@ -263,13 +263,13 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
                                     ListDouble = values.Values
                                 };
 
-                                e2.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
+                                newEdge.TsDictionary[Guid.NewGuid().ToString()] = tsItem;
                             }
                         }
                     }
                 }
                
-                listEdges.Add(e2);
+                listEdges.Add(newEdge);
             }
             // Edges are only pushed when at least one node was loaded; with no nodes, edges are
             // built but not added to the data source.
@@ -300,13 +300,13 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
         /// </summary>
         private static double GetPosition(string id)
         {
-            double d2;
+            double position;
             var splitId = id.Split(';');
             // The invariant culture makes "12.5" parse the same way whatever the machine's locale.
-            var parseWorks = double.TryParse(splitId[splitId.Count() - 1], NumberStyles.Any, CultureInfo.InvariantCulture, out d2);
+            var parseWorks = double.TryParse(splitId[splitId.Count() - 1], NumberStyles.Any, CultureInfo.InvariantCulture, out position);
             if (!parseWorks)
                 return 0;
-            return d2;
+            return position;
         }
     }
 }
