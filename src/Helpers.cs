@@ -14,10 +14,10 @@ namespace LANNOLOR.Chart.ProfilePlot
         {
             // Every source property is checked against every destination property by name, so the
             // cost grows with the product of the two property counts.
-            var options = destination.GetType().GetProperties();
+            var destinationProperties = destination.GetType().GetProperties();
             foreach (var itemSource in source.GetType().GetProperties())
             {
-                foreach (var item in options)
+                foreach (var item in destinationProperties)
                 {
                     if (item.Name != itemSource.Name) continue;
                     // The destination type must accept the source type, so a narrower destination
