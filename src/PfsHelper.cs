@@ -490,14 +490,12 @@ namespace LANNOLOR.Chart.ProfilePlot
         PFSSection section = target.GetSection("NodeLabel");
         if (section != null)
         {
+          for (int i = 1; i <= section.GetKeyword("Count").GetParameter(1).ToInt(); i++)
           {
-            for (int i = 1; i <= section.GetKeyword("Count").GetParameter(1).ToInt(); i++)
-            {
-              string key = "NodeLabel" + i;
-              // Parameter order is Name, Text, Visible, ZValue, Angle, ConnectorAngle,
-              // ConnectorLength, matching the NodeLabel writer. Angle is read as an integer.
-              annotationAppearance.Annotations.Add(new Label { Name = section.GetKeyword(key).GetParameter(1).ToString(), Text = section.GetKeyword(key).GetParameter(2).ToString(), Visible = section.GetKeyword(key).GetParameter(3).ToBoolean(), ZValue = section.GetKeyword(key).GetParameter(4).ToDouble(), Angle = section.GetKeyword(key).GetParameter(5).ToInt(), ConnectorAngle = section.GetKeyword(key).GetParameter(6).ToDouble(), ConnectorLength = section.GetKeyword(key).GetParameter(7).ToDouble() });
-            }
+            string key = "NodeLabel" + i;
+            // Parameter order is Name, Text, Visible, ZValue, Angle, ConnectorAngle,
+            // ConnectorLength, matching the NodeLabel writer. Angle is read as an integer.
+            annotationAppearance.Annotations.Add(new Label { Name = section.GetKeyword(key).GetParameter(1).ToString(), Text = section.GetKeyword(key).GetParameter(2).ToString(), Visible = section.GetKeyword(key).GetParameter(3).ToBoolean(), ZValue = section.GetKeyword(key).GetParameter(4).ToDouble(), Angle = section.GetKeyword(key).GetParameter(5).ToInt(), ConnectorAngle = section.GetKeyword(key).GetParameter(6).ToDouble(), ConnectorLength = section.GetKeyword(key).GetParameter(7).ToDouble() });
           }
         }
       }
