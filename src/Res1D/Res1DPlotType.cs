@@ -7,7 +7,7 @@ namespace LANNOLOR.Chart.ProfilePlot.Res1D
     public enum Res1DPlotType
     {
         /// <summary>
-        /// Firts timestep or provided timestep, no value calculation
+        /// First timestep or provided timestep, no value calculation
         /// </summary>
         Animation,
         /// <summary>
